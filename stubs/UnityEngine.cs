@@ -16,11 +16,10 @@ namespace UnityEngine {
 
         // Copies the object, its children and components with their public fields; references that point
         // inside the copied tree point at the copies.
-        public static T Instantiate<T>(T original, Transform parent) where T : Object {
+        public static GameObject Instantiate(GameObject original, Transform parent) {
             var map = new Dictionary<object, object>();
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
-            GameObject copy = CloneTree(source, map);
-            copy.name = source.name + "(Clone)";
+            GameObject copy = CloneTree(original, map);
+            copy.name = original.name + "(Clone)";
             copy.transform.parent = parent;
             foreach (var pair in map) {
                 if (!(pair.Key is Component from) || from is Transform) continue;
@@ -30,7 +29,7 @@ namespace UnityEngine {
                     field.SetValue(pair.Value, value != null && map.TryGetValue(value, out object mapped) ? mapped : value);
                 }
             }
-            return (T)map[original];
+            return copy;
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map) {
