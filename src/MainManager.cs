@@ -23,8 +23,6 @@ public class MainManager : MonoBehaviour
     public bool isLock = false;
     public bool isOpenAR = false;
 
-    private int curSelectOutModelNum = 0;
-
     void Awake()
     {
         Instance = this;
@@ -34,23 +32,25 @@ public class MainManager : MonoBehaviour
         isShowLine = PlayerPrefs.GetInt("isShowLine", 1) == 1;
         textDirNum = PlayerPrefs.GetInt("textDirNum", 0);
 
-        SetCurSelectModelNum(curSelectModelNum);
-        SetCurSelectOutModelNum(curSelectOutModelNum);
+        ShowOnly(modelArr, curSelectModelNum);
+        ShowOnly(outModelArr, 0);
+    }
+
+    static void ShowOnly(GameObject[] models, int index) {
+        for (int i = 0; i < models.Length; i++) {
+            models[i].SetActive(i == index);
+        }
     }
 
     public void SetCurSelectModelNum(int index) {
         curSelectModelNum = index;
         PlayerPrefs.SetInt("curSelectModelNum", index);
-        for (int i = 0; i < modelArr.Length; i++) {
-            modelArr[i].SetActive(i == index);
-        }
+        ShowOnly(modelArr, index);
     }
 
+    // The outer ring is not saved: each start shows ring 0.
     public void SetCurSelectOutModelNum(int index) {
-        curSelectOutModelNum = index;
-        for (int i = 0; i < outModelArr.Length; i++) {
-            outModelArr[i].SetActive(i == index);
-        }
+        ShowOnly(outModelArr, index);
     }
 
     // false hides every compass model while a panel or the privacy dialog covers the screen.
