@@ -176,10 +176,9 @@ namespace UnityEngine {
                     if (Call(b, "Start") is IEnumerator routine) StartRoutine(routine);
                 }
                 foreach (MonoBehaviour b in Live().Where(b => b.started).ToList()) Call(b, "Update");
-                foreach (var routine in routines.ToList()) {
+                foreach (var routine in routines.Where(r => Time.time > r.Value).ToList()) {
                     routines.Remove(routine);
-                    if (Time.time <= routine.Value) routines.Add(routine);
-                    else Advance(routine.Key);
+                    Advance(routine.Key);
                 }
                 GUI.labels.Clear();
                 foreach (MonoBehaviour b in Live().ToList()) Call(b, "OnGUI");
