@@ -123,9 +123,9 @@ public class MyCreateMesh : MonoBehaviour
         triangles.Add(cur + 4 + 3);
         for (int i = 0; i < vertices.Count; i++)
         {
-            int value = i % 4;
-            value = 1;
-            normals.Add(Vector3.Cross(vertices[value - 1] - vertices[value], vertices[value + 4] - vertices[value]).normalized);
+            // Each corner's normal points away from the two faces that meet there: from its partner
+            // across the ring (i ^ 1) and from its partner above or below (i ^ 2).
+            normals.Add(((vertices[i] - vertices[i ^ 1]).normalized + (vertices[i] - vertices[i ^ 2]).normalized).normalized);
         }
         mesh = new Mesh();
         mesh.vertices = vertices.ToArray();

@@ -97,25 +97,25 @@ public class UIMain : MonoBehaviour
         int t = 0;
         if ((direction >= 0 && direction <= 30) || (direction >= 330 && direction <= 360)) {
             t = 0;
-        } else if (direction >= 31 && direction <= 60) {
+        } else if (direction > 30 && direction <= 60) {
             t = 1;
-        } else if (direction >= 61 && direction <= 120) {
+        } else if (direction > 60 && direction <= 120) {
             t = 2;
-        } else if (direction >= 121 && direction <= 150) {
+        } else if (direction > 120 && direction <= 150) {
             t = 3;
-        } else if (direction >= 151 && direction <= 210) {
+        } else if (direction > 150 && direction <= 210) {
             t = 4;
-        } else if (direction >= 211 && direction <= 240) {
+        } else if (direction > 210 && direction <= 240) {
             t = 5;
-        } else if (direction >= 241 && direction <= 300) {
+        } else if (direction > 240 && direction <= 300) {
             t = 6;
-        } else if (direction >= 301 && direction <= 330) {
+        } else if (direction > 300 && direction <= 330) {
             t = 7;
         }
         string strS = "";
         string strT = "";
         // Opposite sectors share one table row with sit and towards swapped. For example, t=6
-        // (241-300) reads row 2 the other way round from t=2.
+        // (over 240 up to 300) reads row 2 the other way round from t=2.
         if (t > 3) {
             t -= 4;
             strS = Define.dirStrSitArr[t];

@@ -230,6 +230,7 @@ public class JobTests {
         Assert.Same(mesh, sector.GetComponent<MeshCollider>().sharedMesh);
         Assert.Equal(45 * 4, mesh.vertices.Length);
         Assert.Equal(mesh.vertices.Length, mesh.normals.Length);
+        Assert.True(mesh.normals[0].y > 0 && mesh.normals[0].z < 0 && mesh.normals[3].y < 0 && mesh.normals[3].z > 0);
         Assert.Equal(44 * 24 + 24, mesh.triangles.Length);
         Assert.All(mesh.triangles, t => Assert.InRange(t, 0, mesh.vertices.Length - 1));
     }

@@ -8,6 +8,7 @@ public class RuleTests {
     [Theory]
     [InlineData(-90, "270°", "坐：东", "向：西")]
     [InlineData(30, "30°", "坐：南", "向：北")]
+    [InlineData(30.5f, "30.5°", "坐：西南", "向：东北")]
     [InlineData(31, "31°", "坐：西南", "向：东北")]
     [InlineData(135, "135°", "坐：西北", "向：东南")]
     [InlineData(315, "315°", "坐：东南", "向：西北")]
