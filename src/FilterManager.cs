@@ -56,8 +56,8 @@ public class FilterManager
         }
 
         for (int i = 0; i < len - 1; i++) {
-            newArr[i] = newArr[i + 1];
             sum += newArr[i];
+            newArr[i] = newArr[i + 1];
         }
          
 
