@@ -92,42 +92,42 @@ public class UIMain : MonoBehaviour
         }
         labDir.text = direction + "°";
 
-        // Eight sectors, t 0..7. The north sector spans 330-30, and sectors 2, 4 and 6 are 60°
+        // Eight sectors, 0..7. The north sector spans 330-30, and sectors 2, 4 and 6 are 60°
         // wide while 1, 3, 5 and 7 are 30°.
-        int t = 0;
+        int sector = 0;
         if ((direction >= 0 && direction <= 30) || (direction >= 330 && direction <= 360)) {
-            t = 0;
+            sector = 0;
         } else if (direction > 30 && direction <= 60) {
-            t = 1;
+            sector = 1;
         } else if (direction > 60 && direction <= 120) {
-            t = 2;
+            sector = 2;
         } else if (direction > 120 && direction <= 150) {
-            t = 3;
+            sector = 3;
         } else if (direction > 150 && direction <= 210) {
-            t = 4;
+            sector = 4;
         } else if (direction > 210 && direction <= 240) {
-            t = 5;
+            sector = 5;
         } else if (direction > 240 && direction <= 300) {
-            t = 6;
+            sector = 6;
         } else if (direction > 300 && direction <= 330) {
-            t = 7;
+            sector = 7;
         }
-        string strS = "";
-        string strT = "";
-        // Opposite sectors share one table row with sit and towards swapped. For example, t=6
-        // (over 240 up to 300) reads row 2 the other way round from t=2.
-        if (t > 3) {
-            t -= 4;
-            strS = Define.dirStrSitArr[t];
-            strT = Define.dirStrTowardsArr[t];
+        string strTowards = "";
+        string strSit = "";
+        // Opposite sectors share one table row with sit and towards swapped. For example, sector 6
+        // (over 240 up to 300) reads row 2 the other way round from sector 2.
+        if (sector > 3) {
+            sector -= 4;
+            strTowards = Define.dirStrSitArr[sector];
+            strSit = Define.dirStrTowardsArr[sector];
         } else {
-            strS = Define.dirStrTowardsArr[t];
-            strT = Define.dirStrSitArr[t];
+            strTowards = Define.dirStrTowardsArr[sector];
+            strSit = Define.dirStrSitArr[sector];
         }
 
 
-        labPos1.text = "坐：" + strT;
-        labPos2.text = "向：" + strS;
+        labPos1.text = "坐：" + strSit;
+        labPos2.text = "向：" + strTowards;
     }
 
     int curBgIndex = 1;
