@@ -46,7 +46,7 @@ public class ItemLpInfo : MonoBehaviour
     /// <summary>
     /// Returns true while the lock icon is showing, that is, while the face is still locked.
     /// </summary>
-    public bool isBuy() {
+    public bool isLocked() {
         return imgLock.activeSelf;
     }
 

@@ -140,7 +140,7 @@ public class UISetting : MonoBehaviour
 
     public void OnBtnList(int index) {
         // A locked face is not selected. It starts a reward ad and remembers which face to unlock.
-        if (itemLpList[index].isBuy()) {
+        if (itemLpList[index].isLocked()) {
             videoAdsIndex = index;
             MainManager.Instance.adManager.LoadRewardAd();
 
