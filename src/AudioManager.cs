@@ -24,8 +24,7 @@ public class AudioManager : MonoBehaviour {
         // Music is never restarted while a clip is playing, and the requested name is ignored
         // then.
         if (MusicPlayer.isPlaying == false) {
-            AudioClip audioClip = Resources.Load<AudioClip>(name);
-            MusicPlayer.clip = audioClip;
+            MusicPlayer.clip = Resources.Load<AudioClip>(name);
             MusicPlayer.Play();
         }
     }

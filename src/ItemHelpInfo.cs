@@ -9,10 +9,10 @@ public class ItemHelpInfo : MonoBehaviour
     {
 
     }
-    public void InitUI( string strInfo, Sprite info)
+    public void InitUI( string strInfo, Sprite icon)
     {
         labInfo.text = strInfo;
-        imgIcon.sprite = info;
+        imgIcon.sprite = icon;
     }
     // Update is called once per frame
     void Update()

@@ -23,8 +23,7 @@ public class ItemLpInfo : MonoBehaviour
     public void InitUI(int index) {
         imgSelect.SetActive(false);
         imgInfo.SetActive(true);
-        int curIndex = MainManager.Instance.curSelectModelNum;
-        imgSelect.SetActive(curIndex == index);
+        imgSelect.SetActive(MainManager.Instance.curSelectModelNum == index);
 
         labName.text = Define.strCompassNameArr[index];
         labInfo.text = Define.strCompassColorArr[index];

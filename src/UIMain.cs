@@ -188,16 +188,13 @@ public class UIMain : MonoBehaviour
     }
 
     public void OnBtnOff() {
-        bool newIsAuto = !MainManager.Instance.isAutoR;
-
-        MainManager.Instance.isAutoR = newIsAuto;
+        MainManager.Instance.isAutoR = !MainManager.Instance.isAutoR;
 
         RefreshUI();
     }
 
     public void OnBtnAR() {
-        bool curIsAR = !MainManager.Instance.isOpenAR;
-        MainManager.Instance.isOpenAR = curIsAR;
+        MainManager.Instance.isOpenAR = !MainManager.Instance.isOpenAR;
 
         RefreshUI();
 

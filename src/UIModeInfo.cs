@@ -19,8 +19,7 @@ public class UIModeInfo : UIBase {
     }
 
     public void RefreshUI(int index) {
-        string strTitle = Define.strCompassNameArr[index] + "-" + Define.strCompassColorArr[index];
-        labTitle.text = strTitle;
+        labTitle.text = Define.strCompassNameArr[index] + "-" + Define.strCompassColorArr[index];
 
         SetVisible(true);
 

@@ -122,11 +122,9 @@ public class UISetting : MonoBehaviour
         itemLpInfo.transform.parent.gameObject.SetActive(false);
         Invoke("DoShowLpList", 0.1f);
 
-        string str = MainManager.Instance.isAutoR ? "自动" : "手动";
-        labRotateModel.text = str;
+        labRotateModel.text = MainManager.Instance.isAutoR ? "自动" : "手动";
 
-        str = MainManager.Instance.isShowLine ? "显示" : "隐藏";
-        labShowLine.text = str;
+        labShowLine.text = MainManager.Instance.isShowLine ? "显示" : "隐藏";
 
         // Labels are seeded from MainManager so they match the stored state when the panel first
         // opens.
@@ -200,16 +198,14 @@ public class UISetting : MonoBehaviour
         bool isAuto = !MainManager.Instance.isAutoR;
         MainManager.Instance.SetAutoR(isAuto);
 
-        string str = isAuto ? "自动" : "手动";
-        labRotateModel.text = str;
+        labRotateModel.text = isAuto ? "自动" : "手动";
     }
 
     public void OnBtnShowLine() {
         bool isShow = !MainManager.Instance.isShowLine;
         MainManager.Instance.SetShowLine(isShow);
 
-        string str = isShow ? "显示" : "隐藏";
-        labShowLine.text = str;
+        labShowLine.text = isShow ? "显示" : "隐藏";
 
         // Guide lines are redrawn right after the flag changes.
         MainManager.Instance.gyroCtrl.RefreshLine(); 
