@@ -184,8 +184,8 @@ public class UISetting : MonoBehaviour
     int textDirNum = 0;
     public void OnBtnTextDir() {
         textDirNum++;
-        // Cycles through 0..2, matching the entries of textDirArr.
-        if (textDirNum > 2) {
+        // Cycles through the entries of textDirArr.
+        if (textDirNum >= textDirArr.Length) {
             textDirNum = 0;
         }
 
