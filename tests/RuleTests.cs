@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the features rest on.</summary>
 public class RuleTests {
     [Theory]
     [InlineData(-90, "270°", "坐：东", "向：西")]
@@ -14,7 +14,7 @@ public class RuleTests {
     [InlineData(315, "315°", "坐：东南", "向：西北")]
     [InlineData(330, "330°", "坐：南", "向：北")]
     public void RefreshDirSectors(float heading, string degrees, string sit, string towards) {
-        UIMain uiMain = JobTests.Start().uiMain;
+        UIMain uiMain = FeatureTests.Start().uiMain;
         uiMain.RefreshDir(heading);
         Assert.Equal(new[] { degrees, sit, towards }, new[] { uiMain.labDir.text, uiMain.labPos1.text, uiMain.labPos2.text });
         MainManager.Instance.isLock = true;
@@ -33,7 +33,7 @@ public class RuleTests {
 
     [Fact]
     public void XFAveFilterRefillsOnASignChange() {
-        JobTests.Start();
+        FeatureTests.Start();
         Assert.Equal(0, FilterManager.XFAveFilter(90));
         for (int i = 0; i < 30; i++) FilterManager.XFAveFilter(90);
         Assert.Equal(90, FilterManager.XFAveFilter(100));
@@ -70,7 +70,7 @@ public class RuleTests {
 
     [Fact]
     public void ASlideCallDuringASlideIsDropped() {
-        CompassScene scene = JobTests.Start();
+        CompassScene scene = FeatureTests.Start();
         scene.uiSetting.SetVisible(true);
         scene.uiSetting.SetVisible(false);
         UIAbout about = scene.uiSetting.uiAbout.GetComponent<UIAbout>();
@@ -85,10 +85,10 @@ public class RuleTests {
 
     [Fact]
     public void BackgroundRingAndTextDirectionWrap() {
-        CompassScene scene = JobTests.Start();
+        CompassScene scene = FeatureTests.Start();
         for (int i = 0; i < 7; i++) scene.Tap("btnSelect");
         for (int i = 0; i < 5; i++) scene.Tap("btnOutModeBg");
-        JobTests.Tap(scene, "btnMenu");
+        FeatureTests.Tap(scene, "btnMenu");
         for (int i = 0; i < 3; i++) scene.Tap("btnTextDir");
         Assert.Equal("bg1", scene.uiMain.imgBg.sprite.name);
         Assert.True(scene.mainManager.outModelArr[0].activeSelf);

@@ -8,8 +8,8 @@ using Xunit;
 // The scene, the engine stand-in and the scripts share static state, as in one app.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>One short test a job of shared/JOBS.md, through the scene that example/ builds.</summary>
-public class JobTests {
+/// <summary>One short test a feature, through the scene that example/ builds.</summary>
+public class FeatureTests {
     /// <summary>A first start from clean PlayerPrefs; agreed skips the privacy dialog as a later start does.</summary>
     public static CompassScene Start(bool agreed = true) {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
